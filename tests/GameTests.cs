@@ -184,16 +184,16 @@ public class GameTests
     public void PauseStopsTheGameUntilResumed()
     {
         Play();
-        Run(30, KeyCode.D);
+        Run(20);
         Assert.True(Click("Pausa"));
-        var x = Player.position.x;
-        Run(100, KeyCode.D);
+        Player.position = new Vector3(6, -2.5f, 0);
+        Run(100, KeyCode.D, KeyCode.Space);
         Assert.Equal((0f, true, false, true), (Time.timeScale, AudioListener.pause, Shown("BotonPausa"), Shown("MenuPausa")));
-        Assert.Equal((x, 0), (Player.position.x, Count<LarretaBullet>()));
+        Assert.Equal((6f, 0, 0), (Player.position.x, Count<BulletScript>(), Count<LarretaBullet>()));
         Assert.True(Click("Reanudar"));
         Assert.Equal((1f, false, true, false), (Time.timeScale, AudioListener.pause, Shown("BotonPausa"), Shown("MenuPausa")));
-        Run(10, KeyCode.D);
-        Assert.True(Player.position.x > x);
+        Run(5, KeyCode.D, KeyCode.Space);
+        Assert.Equal((6.5f, 1, 1), (MathF.Round(Player.position.x, 1), Count<BulletScript>(), Count<LarretaBullet>()));
         Click("Pausa");
         Assert.True(Click("Menu"));
         Assert.Equal((0, 0f), (Scene, Time.timeScale));
