@@ -9,7 +9,7 @@ public class LarretaScript : MonoBehaviour
     //Version 2
     int MaxEnemy = 5;
     /// <summary>
-    /// The counter is per instance, so each enemy and each clone counts and spawns on its own.
+    /// Before a spawn the counter is set to the number of live enemies, so clones share the cap.
     /// </summary>
     int currentEnemies = 1;
     public GameObject LarretaWeaponPrefab;
@@ -44,6 +44,7 @@ public class LarretaScript : MonoBehaviour
             }else{
             // After about 10 seconds this spawns one enemy. While the count is at the max, the
             // timer is not reset and it waits.
+            currentEnemies = FindObjectsOfType<LarretaScript>().Length;
             if (currentEnemies < MaxEnemy)
             {
                 timer = 0;

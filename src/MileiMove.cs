@@ -119,6 +119,7 @@ public class MileiMove : MonoBehaviour
 
     public void Hit()
     {
+        if (Health == 0) return;
         Health--; //Le restamos 1 vida y eliminamos el GameObject de la vida dependiendo de las vidas del jugador.
 
         // Health indexes the life icons, so TotalVidas needs at least 5 entries. Element 4 is

@@ -160,24 +160,23 @@ public class GameTests
     }
 
     [Fact]
-    public void EnemySpawnsCopiesEveryTenSecondsWhileItsCountIsUnderFive()
+    public void EnemiesSpawnCopiesEveryTenSecondsWhileFewerThanFiveLive()
     {
         Play();
+        Player.position = new Vector3(-70, -2.5f, 0);
         var enemy = One<LarretaScript>();
-        int spawned = 0;
-        for (int i = 0; i < 3000; i++)
-        {
-            Run(1);
-            foreach (var copy in Object.FindObjectsOfType<LarretaScript>().Where(e => e != enemy))
-            {
-                Assert.Equal(-2.5f, copy.transform.position.y);
-                Assert.InRange(copy.transform.position.x, 0, 50);
-                Engine.Objects.Remove(copy.gameObject);
-                spawned++;
-            }
-            if (i == 470 || i == 480) Assert.Equal(i / 480, spawned);
-        }
-        Assert.Equal(4, spawned);
+        Run(471);
+        Assert.Equal(1, Count<LarretaScript>());
+        Run(10);
+        var copy = Object.FindObjectsOfType<LarretaScript>().Single(e => e != enemy).transform.position;
+        Assert.Equal(-2.5f, copy.y);
+        Assert.InRange(copy.x, 0, 50);
+        Run(2000);
+        Assert.Equal(5, Count<LarretaScript>());
+        enemy.Hit();
+        enemy.Hit();
+        Run(2);
+        Assert.Equal((true, 5), (enemy == null, Count<LarretaScript>()));
     }
 
     [Fact]
