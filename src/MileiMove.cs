@@ -124,7 +124,7 @@ public class MileiMove : MonoBehaviour
 
         // Health indexes the life icons, so TotalVidas needs at least 5 entries. Element 4 is
         // removed first and element 0 last.
-        Destroy(TotalVidas[Health].gameObject);
+        Destroy(TotalVidas[Health]);
         if (Health == 0)
         {
             Destroy(gameObject);

@@ -50,7 +50,6 @@ public class GameObject : Object
         components.Add(new Transform { gameObject = this });
         Engine.Objects.Add(this);
     }
-    public GameObject gameObject => this;
     public Transform transform => GetComponent<Transform>();
     public bool activeSelf { get; private set; } = true;
     public void SetActive(bool value) => activeSelf = value;
