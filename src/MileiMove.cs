@@ -65,7 +65,7 @@ public class MileiMove : MonoBehaviour
         }
 
         //Apretamos w para saltar.
-        if((Input.GetKeyDown(KeyCode.W) && Grounded))
+        if(Input.GetKeyDown(KeyCode.W) && Grounded)
         {
             Jump();
         }
